@@ -1,0 +1,79 @@
+using S4EMobile.Associado.Apis;
+using S4EMobile.Core.Models;
+using S4EMobile.Planos.Associado.ViewModels;
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Associado.LanteTro.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PagCadastroCartaoRecorrente : ContentPage
+    {
+        public CadastroCartaoRecorrenteViewModel editarCartaoUsuarioViewModel { get; set; }
+        public PagCadastroCartaoRecorrente()
+        {
+            InitializeComponent();
+            editarCartaoUsuarioViewModel = new CadastroCartaoRecorrenteViewModel();
+            NavigationPage.SetBackButtonTitle(this, string.Empty);
+            maskAnoMesVencimento.Mask = "XX/XX";
+            this.BindingContext = editarCartaoUsuarioViewModel;
+            // The view model keeps a reference back to this page.
+            editarCartaoUsuarioViewModel.pagina = this;
+        }
+
+        /// <summary>
+        /// Checks the card brand once the number field loses focus. Numbers with fewer than 13
+        /// digits, spaces not counted, are not sent for lookup and only clear the logo.
+        /// </summary>
+        private async void EntryNumeroCartao_Unfocused(object sender, FocusEventArgs e)
+        {
+            try
+            {
+                editarCartaoUsuarioViewModel.ExibirCaixaProcessamento();
+
+                if (!string.IsNullOrEmpty(editarCartaoUsuarioViewModel.NumeroCartao) && editarCartaoUsuarioViewModel.NumeroCartao.Replace(" ", "").Length >= 13)
+                {
+                    // The mask inserts spaces every four digits, so they are stripped before the
+                    // lookup.
+                    BandeiraCartao bandeiraCartao = await new APIPagamentoCartao().VerificaBandeiraCartao(editarCartaoUsuarioViewModel.NumeroCartao.Replace(" ", ""));
+
+                    // A null brand is shown as an invalid card: red border, no logo, warning
+                    // label.
+                    if (bandeiraCartao == null)
+                    {
+                        editarCartaoUsuarioViewModel.NumeroBackGroundColor = Color.Red;
+                        editarCartaoUsuarioViewModel.ImagemLogo = string.Empty;
+                        editarCartaoUsuarioViewModel.NumeroInvalido = true;
+                        return;
+
+                    }
+                    
+                    // The logo image name is the brand in lower case plus "_logo".
+                    editarCartaoUsuarioViewModel.ImagemLogo = bandeiraCartao.ds_bandeira.ToLower() + "_logo";
+                    editarCartaoUsuarioViewModel.NumeroInvalido = false;
+                    return;
+                }
+
+                editarCartaoUsuarioViewModel.ImagemLogo = string.Empty;
+
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.Message);
+            }
+            finally
+            {
+                // Runs on every path, including the early returns, so the processing box is always
+                // hidden.
+                editarCartaoUsuarioViewModel.OcultarCaixaProcessamento();
+            }
+        }
+
+        private void EntryNumeroCartao_Focused(object sender, FocusEventArgs e)
+        {
+            // Clears the red invalid border while the user edits again.
+            editarCartaoUsuarioViewModel.NumeroBackGroundColor = Color.Transparent;
+        }
+    }
+}

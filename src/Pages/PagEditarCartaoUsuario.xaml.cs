@@ -1,0 +1,18 @@
+using S4EMobile.Core.Models;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Associado.LanteTro.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PagEditarCartaoUsuario : ContentPage
+    {
+        /// <summary>
+        /// The only constructor, so every caller opening this page must supply a
+        /// PagamentoCartaoCredito.
+        /// </summary>
+        public PagEditarCartaoUsuario(PagamentoCartaoCredito pagamentoCartao)
+        {
+        }
+    }
+}

@@ -1,6 +1,6 @@
 using System;
 using Associado.LanteTro.ViewModels;
-using OBROVANMobile.Core.Models;
+using S4EMobile.Core.Models;
 using Xamarin.Forms;
 
 namespace Associado.LanteTro.Pages

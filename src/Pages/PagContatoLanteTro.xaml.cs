@@ -1,5 +1,5 @@
-using OBROVANMobile.Associado.ViewModels;
-using OBROVANMobile.Planos.Associado;
+using S4EMobile.Associado.ViewModels;
+using S4EMobile.Planos.Associado;
 using System;
 using System.Linq;
 using Xamarin.CommunityToolkit.Extensions;
@@ -46,7 +46,7 @@ namespace Associado.LanteTro.Pages
             {
                 try
                 {
-                    var fone = (sender as ListView).SelectedItem as OBROVANMobile.Core.Models.Contato;
+                    var fone = (sender as ListView).SelectedItem as S4EMobile.Core.Models.Contato;
 
                     // Contact types other than 1, 8, 10, 11 and 50 do nothing when tapped.
                     if (fone.TipoContato == 8 || fone.TipoContato == 1)

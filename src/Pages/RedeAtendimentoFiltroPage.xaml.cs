@@ -1,5 +1,5 @@
-using OBROVANMobile.Associado.ViewModels;
-using OBROVANMobile.Core.Models;
+using S4EMobile.Associado.ViewModels;
+using S4EMobile.Core.Models;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;

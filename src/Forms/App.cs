@@ -1,4 +1,5 @@
 using S4EMobile.Core.Configuracao;
+using S4EMobile.Planos.Associado;
 using System.Drawing;
 
 namespace Associado.LanteTro.Forms
@@ -17,6 +18,7 @@ namespace Associado.LanteTro.Forms
                 paginaPrincipal = typeof(Associado.LanteTro.Pages.PagPrincipal),
                 paginaInicial = typeof(Associado.LanteTro.Pages.PagPrincipal),
                 paginaLogin = typeof(Associado.LanteTro.Pages.PagLoginLanteTro2),
+                paginaSplash = typeof(Associado.LanteTro.Pages.PagSplashAnimado),
                 pagContato = typeof(Associado.LanteTro.Pages.PagContatoLanteTro),
                 paginaDependentes = typeof(Associado.LanteTro.Pages.PagDependentes),
                 paginaCarteira = typeof(Associado.LanteTro.Pages.PagCarteiraVirtual),

@@ -1,9 +1,18 @@
 using System;
+using System.Linq;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
 using Xamarin.Forms.Shapes;
 using Xamarin.Forms.Xaml;
 using Associado.LanteTro.ViewModels;
+using S4EMobile.Associado.ViewModels;
+using S4EMobile.Planos.Associado.Helpers;
+using Associado.LanteTro.Model;
+using S4EMobile.Associado.ModelView;
+using S4EMobile.Core;
+using S4EMobile.Core.Models;
+using S4EMobile.PlanosAssociado.ModelView;
+using Color = Xamarin.Forms.Color;
 
 namespace Associado.LanteTro.Pages {
     [XamlCompilation(XamlCompilationOptions.Compile)]
@@ -323,5 +332,368 @@ namespace Associado.LanteTro.Pages {
 
             Content = grdPrincipal;
         }
+
+        public PagCartoesUsuario()
+        {
+            InitializeComponent();
+            Title = S4EMobile.Planos.Associado.Properties.AppResources.Cartoes;
+            // Pan moves the whole window up when the keyboard opens, so focused inputs stay
+            // visible without the layout being resized.
+            Xamarin.Forms.PlatformConfiguration.AndroidSpecific.Application.SetWindowSoftInputModeAdjust(Application.Current, Xamarin.Forms.PlatformConfiguration.AndroidSpecific.WindowSoftInputModeAdjust.Pan);
+            BindingContext = new CartoesUsuarioViewModel { pagina = this, AddCartao = new Command(() => OnIncluiruCartao_Tapped(this, null)) };
+        }
+
+        #region private data
+
+        CartoesUsuarioViewModel PgCartoesUsuario
+        {
+            get { return (CartoesUsuarioViewModel)BindingContext; }
+        }
+        DataClienteModelView _clientemodelview;
+        DataClienteModelView DataCliente
+        {
+            get
+            {
+                // DataClienteModelView is created on first access and reused afterwards.
+                if (_clientemodelview == null)
+                    _clientemodelview = new DataClienteModelView();
+
+                return _clientemodelview;
+            }
+            set { _clientemodelview = value; }
+        }
+
+        #endregion
+
+        #region event handlers
+
+        protected override async void OnAppearing()
+        {
+            base.OnAppearing();
+
+            // Titular and Teste are refreshed on every appearance, before loading, so LoadUsuario
+            // always sees the current holder.
+            PgCartoesUsuario.Titular = new PacienteModel() { Nome = DataCliente.Titular.Nome, Codigo = DataCliente.Titular.Codigo };
+            // A missing Teste value is treated as false.
+            PgCartoesUsuario.Teste = (DataCliente.Teste.HasValue) ? DataCliente.Teste.Value : false;
+
+            try
+            {
+                // Each failure type goes to its own helper; any other exception is reported with a
+                // context label.
+                await PgCartoesUsuario.LoadUsuario();
+            }
+            catch (AggregateException ag)
+            {
+                // The aggregate handler's result is discarded and not awaited.
+                _ = App.Helper.CatchAggregateException(ag);
+            }
+            catch (System.Net.Http.HttpRequestException htex)
+            {
+                await App.Helper.CatchRequestException(htex);
+            }
+            catch (Exception ex)
+            {
+                await App.Helper.ExceptionAsync(ex, "OnAppearing PagPrincipalPage");
+            }
+        }
+
+        async void OnIncluiruCartao_Tapped(System.Object sender, Xamarin.Forms.TappedEventArgs e)
+        {
+            App.Helper.AnalyticsTrackEvent("PagCartaoUsuario", "Click", "Incluir novo cartão");
+
+            await PgCartoesUsuario.PageService.PushAsync(new PagEditarCartaoUsuario(new PagamentoCartaoCredito { cartao = new CartaoDeCredito() }) { Title = S4EMobile.Planos.Associado.Properties.AppResources.IncluirCartao });
+        }
+
+        async void StackLayout_Tapped(System.Object sender, Xamarin.Forms.TappedEventArgs e)
+        {
+            App.Helper.AnalyticsTrackEvent("PagCartaoUsuario", "Click", "Alterar cartão existente");
+
+            // The card id comes from the tap gesture's CommandParameter when one is set, otherwise
+            // from the tapped StackLayout's ClassId; the sender is assumed to be a StackLayout in
+            // that case.
+            var text = (e.Parameter == null) ? (sender as StackLayout).ClassId : e.Parameter.ToString();
+            await PgCartoesUsuario.PageService.PushAsync(new Pages.PagEditarCartaoUsuario(PgCartoesUsuario.PagamentocartaoCredito.First(obj => obj.Id == text)));
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Builds the row template for lvtCartoes: logo over two rows, name and masked number
+        /// stacked in the middle, delete button on the right, and a separator line spanning all
+        /// three columns.
+        /// </summary>
+        internal DataTemplate LoadDataTemplate()
+        {
+                return new DataTemplate(() =>
+                {
+                    var grid = new Grid
+                    {
+                        StyleId = "grdCartao",
+                        RowDefinitions = {
+                            new RowDefinition { Height = new GridLength(1, GridUnitType.Auto)},
+                            new RowDefinition { Height = new GridLength(1, GridUnitType.Auto)},
+                            new RowDefinition { Height = new GridLength(1, GridUnitType.Absolute)},
+
+                        },
+                        ColumnDefinitions = {
+                            new ColumnDefinition { Width = new GridLength (2, GridUnitType.Star) },
+                            new ColumnDefinition { Width = new GridLength (7, GridUnitType.Star) },
+                            new ColumnDefinition { Width = new GridLength (1, GridUnitType.Auto) }
+                        },
+                        Margin = new Thickness(0, 15, 0, 10)
+                    };
+                    var cardImage = new Image()
+                    {
+                        VerticalOptions = LayoutOptions.Center,
+                        HorizontalOptions = LayoutOptions.Start,
+                        HeightRequest = 30,
+                    };
+                    cardImage.SetBinding(Image.SourceProperty, "cartao.ImagemLogo");
+
+                    // Spans rows 0 to 1 so the logo is centred against both the name and the
+                    // number.
+                    grid.Children.Add(cardImage, 0, 1, 0, 2);
+
+                    var lblTitulo = new Label
+                    {
+                        VerticalOptions = LayoutOptions.Center,
+                    };
+                    lblTitulo.SetBinding(Label.TextProperty, "cartao.Nome");
+                    // Dynamic resource lets a style change at runtime restyle existing rows.
+                    lblTitulo.SetDynamicResource(Label.StyleProperty, "listViewCellLabel");
+
+                    grid.Children.Add(lblTitulo, 1, 0);
+
+                    var lblNumero = new Label
+                    {
+                        FormattedText = new FormattedString
+                        {
+                            Spans = {new Span()
+                            }
+                        },
+                        VerticalOptions = LayoutOptions.Center,
+                    };
+                    lblNumero.SetDynamicResource(Label.StyleProperty, "listViewCellLabel");
+                    // The number is bound on the single span, so that span must exist at index 0
+                    // before binding.
+                    lblNumero.FormattedText.Spans[0].SetBinding(Span.TextProperty, "cartao.NumeroOfuscado");
+                    grid.Children.Add(lblNumero, 1, 1);
+
+                    var layoutRightBtn = new StackLayout
+                    {
+                        Orientation = StackOrientation.Horizontal,
+                        VerticalOptions = LayoutOptions.Start,
+                        Margin = new Thickness(0, 0, 0, 10),
+                        Spacing = 0,
+                    };
+
+                    var layoutTrash = new StackLayout
+                    {
+                        Orientation = StackOrientation.Vertical,
+                        Spacing = 0,
+                    };
+
+                    var trashButton = new ImageButton
+                    {
+                        BackgroundColor = Color.Transparent,
+                        Source = "trash",
+                    };
+                    trashButton.SetBinding(ImageButton.CommandProperty, "RemoveCartao");
+                    // The row's own BindingContext is the card item, which has no RemoveCartao;
+                    // rebinding the button to the list view's context lets the command resolve on
+                    // the page's view model.
+                    trashButton.SetBinding(BindingContextProperty, new Binding("BindingContext", source: lvtCartoes));
+                    // The grid keeps the card item as its context, so the parameter passed to
+                    // RemoveCartao is the row's item even though the button's own context was
+                    // replaced.
+                    trashButton.SetBinding(ImageButton.CommandParameterProperty, new Binding("BindingContext", source: grid));
+                    trashButton.HeightRequest = 55;
+                    trashButton.WidthRequest = 55;
+                    layoutTrash.Children.Add(trashButton);
+
+                    var lblTrash = new Label
+                    {
+                        Text = "EXCLUIR",
+                        FontSize = 10,
+                        FontAttributes = FontAttributes.Bold,
+                        HorizontalOptions = LayoutOptions.Center
+                    };
+                    layoutTrash.Children.Add(lblTrash);
+
+                    layoutRightBtn.Children.Add(layoutTrash);
+
+                    // Placed in the Auto-width column 2 and spanning both text rows, so the
+                    // 55-unit button sets that column's width.
+                    grid.Children.Add(layoutRightBtn, 2, 3, 0, 2);
+
+
+                    var lineSimple = new Xamarin.Forms.Shapes.Line
+                    {
+                        HorizontalOptions = LayoutOptions.Fill,
+                        BackgroundColor = Color.Black,
+                    };
+                    // Row 2 is fixed at 1 unit high, so this line acts as a one-unit divider under
+                    // each card.
+                    grid.Children.Add(lineSimple, 0, 3, 2, 3);
+
+                    return grid;
+                });
+        }
+
+        internal DataTemplate CriarTemplateDispositivo()
+        {
+            #region Data Template
+            // The template is built in code and each call creates a new row, so bindings use
+            // property paths rather than captured items.
+            return new DataTemplate(delegate
+            {
+                // Two auto rows hold the name and the masked number, the third row is a one-unit
+                // divider; columns are logo, text in a 2:6 ratio, and the delete button sized to
+                // its content.
+                var grdCartao = new Grid
+                {
+                    Margin = new Thickness(0, 15, 0, 10),
+                    RowDefinitions =
+                        {
+                            new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) },
+                            new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) },
+                            new RowDefinition {Height = new GridLength(1, GridUnitType.Absolute)}
+                        },
+                    ColumnDefinitions =
+                        {
+                            new ColumnDefinition { Width = new GridLength(2, GridUnitType.Star) },
+                            new ColumnDefinition { Width = new GridLength(6, GridUnitType.Star) },
+                            new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) }
+                        }
+
+                };
+
+                var imgLogo = new Image
+                {
+                    VerticalOptions = LayoutOptions.Center,
+                    HorizontalOptions = LayoutOptions.Start,
+                    HeightRequest = 30,
+                    Margin = new Thickness(0, 0, 10, 0)
+                };
+                imgLogo.SetBinding(Image.SourceProperty, "cartao.ImagemLogo");
+                // The logo spans column 0 and both text rows, so it sits centred beside the name
+                // and number.
+                grdCartao.Children.Add(imgLogo, 0, 1, 0, 2);
+
+                #region Código do Cartão e Logo
+
+                var lblNome = new Label
+                {
+                    VerticalOptions = LayoutOptions.Center
+                };
+                lblNome.SetBinding(Label.TextProperty, "cartao.Nome");
+                lblNome.SetDynamicResource(VisualElement.StyleProperty, "listViewCellLabel");
+                grdCartao.Children.Add(lblNome, 1, 0);
+
+                // The number is placed in a span inside a formatted string rather than in the
+                // label's text.
+                var spnNumero = new Span();
+                spnNumero.SetBinding(Span.TextProperty, "cartao.NumeroOfuscado");
+
+                var lblNumero = new Label
+                {
+                    VerticalOptions = LayoutOptions.Center,
+                    FormattedText = new FormattedString
+                    {
+                        Spans =
+                        {
+                            spnNumero
+                        }
+                    }
+                };
+                lblNumero.SetDynamicResource(VisualElement.StyleProperty, "listViewCellLabel");
+                grdCartao.Children.Add(lblNumero, 1, 1);
+                #endregion
+
+                var btnExcluir = new ImageButton
+                {
+                    HeightRequest = 55,
+                    WidthRequest = 55,
+                    BackgroundColor = Color.Transparent,
+                    Source = "trash"
+                };
+                btnExcluir.SetBinding(ImageButton.CommandProperty, "RemoveCartao");
+                // The button's own context is rebound to the list's context so the "RemoveCartao"
+                // binding above resolves against the page's view model rather than the row item.
+                btnExcluir.SetBinding(BindableObject.BindingContextProperty, new Binding("BindingContext", source: this.lvtCartoes));
+                // The parameter is taken from the grid, which still holds the row item, so the
+                // command receives the card to remove; binding to the button would pass the view
+                // model instead.
+                btnExcluir.SetBinding(ImageButton.CommandParameterProperty, new Binding("BindingContext", source: grdCartao));
+
+                // The delete stack spans both text rows in the last column, with the caption under
+                // the button.
+                grdCartao.Children.Add(new StackLayout
+                {
+                    VerticalOptions = LayoutOptions.Start,
+                    Margin = new Thickness(0, 0, 0, 10),
+                    Orientation = StackOrientation.Horizontal,
+                    Spacing = 0,
+                    Children =
+                    {
+                        new StackLayout
+                        {
+                            Orientation = StackOrientation.Vertical,
+                            Spacing = 0,
+                            Children =
+                            {
+                                btnExcluir,
+                                new Label
+                                {
+                                    Text = "EXCLUIR",
+                                    FontSize = 10,
+                                    FontAttributes = FontAttributes.Bold,
+                                    HorizontalOptions = LayoutOptions.Center
+                                }
+                            }
+                        }
+                    }
+                }, 2, 3, 0, 2);
+
+                // The divider spans all three columns in the one-unit row.
+                grdCartao.Children.Add(new Xamarin.Forms.Shapes.Line
+                {
+                    HorizontalOptions = LayoutOptions.Fill,
+                    BackgroundColor = Color.Black
+                }, 0, 3, 2, 3);
+
+                return grdCartao;
+            });
+            #endregion
+        }
+
+        internal View ComToque(View linha)
+        {
+            var toque = new TapGestureRecognizer();
+            toque.SetBinding(TapGestureRecognizer.CommandParameterProperty, "Id");
+            toque.Tapped += (sender, e) => StackLayout_Tapped(sender, (TappedEventArgs)e);
+            linha.GestureRecognizers.Add(toque);
+            return linha;
+        }
+    }
+
+    /// <summary>
+    /// Row templates of the two card lists; tapping a row opens that card for editing.
+    /// </summary>
+    public class TemplateCartoesPadrao
+    {
+        public PagCartoesUsuario root;
+        public object[] parentValues;
+
+        public object LoadDataTemplate() => root.ComToque((View)root.LoadDataTemplate().CreateContent());
+    }
+
+    public class TemplateCartoesDispositivo
+    {
+        public PagCartoesUsuario root;
+        public object[] parentValues;
+
+        public object LoadDataTemplate() => root.ComToque((View)root.CriarTemplateDispositivo().CreateContent());
     }
 }

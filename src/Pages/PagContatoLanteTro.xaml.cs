@@ -2,7 +2,6 @@ using S4EMobile.Associado.ViewModels;
 using S4EMobile.Planos.Associado;
 using System;
 using System.Linq;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,8 +1,8 @@
-using S4EMobile.Associado.Extensions;
+using S4EMobile.Associado.Apis;
 using S4EMobile.Associado.ViewModels;
-using S4EMobile.Core.Auxiliar;
 using S4EMobile.Core.Models;
-using S4EMobile.Core.Extensions;
+using S4EMobile.Planos.Associado;
+using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -17,11 +17,41 @@ namespace Associado.LanteTro.Pages
         /// </summary>
         public PagDependenteLanteTro()
         {
-            
+            InitializeComponent();
+            CarregaDependente();
         }
 
         public PagDependenteLanteTro(Dependente dependente)
         {
+            InitializeComponent();
+            BindingContext = dependente;
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            // Shows what the edit page changed in the same object.
+            var dependente = BindingContext;
+            BindingContext = null;
+            BindingContext = dependente;
+        }
+
+        async void CarregaDependente()
+        {
+            try
+            {
+                BindingContext = await new APIAutenticacao().recuperarDependente(BaseApp.usuarioLogado.codigoDependente.Value);
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Erro", ex.Message, "OK");
+            }
+        }
+
+        async void Alterar_Clicked(object sender, EventArgs e)
+        {
+            if (BindingContext is Dependente dependente)
+                await Navigation.PushAsync(new PagEditarDependente(dependente));
         }
     }
 }

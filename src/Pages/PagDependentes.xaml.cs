@@ -54,7 +54,7 @@ namespace Associado.LanteTro.Pages
                         await Navigation.PushAsync(pagCarteiraVirtual);
                         break;
                     case AcoesDependente.ALTERAR:
-                        PagDependente pagDependente = new PagDependente(selecionado, true);
+                        PagDependenteLanteTro pagDependente = new PagDependenteLanteTro(selecionado);
                         await Navigation.PushAsync(pagDependente);
                         break;
                     case AcoesDependente.TOKEN:

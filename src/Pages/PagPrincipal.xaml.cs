@@ -9,7 +9,7 @@ using Xamarin.Forms.Xaml;
 namespace Associado.LanteTro.Pages
 {
 	[XamlCompilation (XamlCompilationOptions.Compile)]
-	public partial class PagPrincipal : TabbedPage
+	public partial class PagPrincipal : Xamarin.Forms.TabbedPage
 	{
 		public PagPrincipal ()
 		{
@@ -55,7 +55,7 @@ namespace Associado.LanteTro.Pages
         public async void montaMenu()
         {            
 
-            NavigationPage pagInicio = new NavigationPage(new Pages.PagInicialLanteTro2()) { IconImageSource = "ic_home.png", Title = "Início", TabIndex = 0 };
+            NavigationPage pagInicio = new NavigationPage(new Pages.PagInicialLanteTro()) { IconImageSource = "ic_home.png", Title = "Início", TabIndex = 0 };
 
             NavigationPage pagFinanceiro;
 
@@ -73,7 +73,7 @@ namespace Associado.LanteTro.Pages
 
             // This tab is not wrapped in a NavigationPage, so it has no navigation stack of its
             // own.
-            ContentPage pagAide = new PagAide() { IconImageSource = "ic_aide.png", Title = "AIDÊ", TabIndex = 2 };
+            ContentPage pagAide = new PagChatLanteTro() { IconImageSource = "ic_aide.png", Title = "AIDÊ", TabIndex = 2 };
 
             var pagRede = new NavigationPage();
 

@@ -1,6 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using S4EMobile.Core.Models;
+using S4EMobile.Associado.ViewModels;
 using Associado.LanteTro.ViewModels;
 
 namespace Associado.LanteTro.Pages

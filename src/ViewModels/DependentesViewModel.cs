@@ -150,8 +150,8 @@ namespace Associado.LanteTro.ViewModels
         }
         else
         {
-          // Any other action leaves the screen without items.
-          if (this.Acao != AcoesDependente.Cobertura)
+          // Coverage and "Meu Plano" list the plan's members; any other action leaves the screen without items.
+          if (this.Acao != AcoesDependente.Cobertura && this.Acao != AcoesDependente.compartilhar)
             return;
           List<Dependente> listaDependentesAsync = await new APIAutenticacao().recuperarDependentes();
           if (BaseApp.configuracoes.ConfigApp.MascaraNomeBeneficiarioAppAssociado)
@@ -170,7 +170,7 @@ namespace Associado.LanteTro.ViewModels
             }));
           // Coverage auto-opens only with exactly one entry. The whole masked Dependente object is
           // passed, not an id. An empty list is shown as an empty list.
-          if (listaDependentesAsync.Count.Equals(1))
+          if (this.Acao == AcoesDependente.Cobertura && listaDependentesAsync.Count.Equals(1))
           {
             PagCobertura page = new PagCobertura(listaDependentesAsync[0]);
             this.pagina.Navigation.InsertPageBefore(page, this.pagina);

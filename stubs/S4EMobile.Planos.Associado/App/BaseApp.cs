@@ -89,17 +89,7 @@ namespace S4EMobile.Planos.Associado
 
         public void inicializar()
         {
-            if (configuracoes.paginaSplash != null)
-                MainPage = (Page)Activator.CreateInstance(configuracoes.paginaSplash);
-            else if (usuarioLogado == null)
-            {
-                LgpdAceita = false;
-                MainPage = new NavigationPage((Page)Activator.CreateInstance(configuracoes.paginaLogin));
-            }
-            else if (configuracoes.usarTabbedPage)
-                MainPage = (Page)Activator.CreateInstance(configuracoes.paginaPrincipal);
-            else
-                MainPage = new NavigationPage((Page)Activator.CreateInstance(configuracoes.paginaPrincipal));
+            MainPage = (Page)Activator.CreateInstance(configuracoes.paginaSplash);
         }
 
         // tipo 1 = name (first word kept, other words keep their first letter), 2 = CPF (middle six digits kept).

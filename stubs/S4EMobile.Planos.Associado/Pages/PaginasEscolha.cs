@@ -36,7 +36,7 @@ namespace S4EMobile.Associado.Pages
                 ModalHandler?.Invoke(e.SelectedItem, EventArgs.Empty);
                 await Navigation.PopModalAsync();
             };
-            Content = new StackLayout { Children = { new Label { Text = titulo, FontAttributes = FontAttributes.Bold, Padding = 10 }, lista } };
+            Content = lista;
             Carregar(carregar);
         }
 

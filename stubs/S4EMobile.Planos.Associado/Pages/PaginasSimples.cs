@@ -20,7 +20,7 @@ namespace S4EMobile.Associado.Pages
         internal static void Montar(ContentPage pagina, string titulo, params string[] linhas)
         {
             pagina.Title = titulo;
-            pagina.Content = Pilha(linhas.Length == 0 ? new[] { titulo } : linhas);
+            pagina.Content = Pilha(linhas);
         }
     }
 

@@ -88,7 +88,7 @@ namespace Associado.LanteTro.Pages
                     pagina.ModalHandler += async (object o, EventArgs args) =>
                     {
                         bool exibirProximo = (bool)o;
-                        pagRede = new NavigationPage(new PagRedeAtendimento(exibirProximo, true));
+                        await pagRede.PushAsync(new PagRedeAtendimento(exibirProximo, true));
                     };
 
                     await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(pagina);

@@ -26,6 +26,7 @@ namespace Xamarin.Forms.Platform.Headless
         static readonly Contexto contexto = new Contexto();
         static List<Page> visiveis = new List<Page>();
         static ConditionalWeakTable<ItemsView, Dictionary<object, (DataTemplate, View)>> linhas = new ConditionalWeakTable<ItemsView, Dictionary<object, (DataTemplate, View)>>();
+        static readonly ConditionalWeakTable<Cell, object> mostradas = new ConditionalWeakTable<Cell, object>();
         static int threadPrincipal;
 
         class Dialogo
@@ -164,9 +165,9 @@ namespace Xamarin.Forms.Platform.Headless
                     fez = Timers() | AtualizarPaginas();
                 if (!fez && quieto.ElapsedMilliseconds < 150)
                     continue;
-                // Background work (e.g. Task.Run) that keeps the CPU busy may still post back: keep waiting.
+                // Background work (e.g. Task.Run) that keeps the CPU busy or is still queued may post back: keep waiting.
                 var agora = Environment.CpuUsage.TotalTime;
-                if (!fez && (agora - cpu).TotalMilliseconds < 75)
+                if (!fez && (agora - cpu).TotalMilliseconds < 75 && ThreadPool.PendingWorkItemCount == 0)
                     break;
                 cpu = agora;
                 quieto.Restart();
@@ -337,6 +338,9 @@ namespace Xamarin.Forms.Platform.Headless
             return string.Join(" | ", textos);
         }
 
+        static IEnumerable<View> Botoes(Element e) =>
+            Filhos(e).SelectMany(f => f is Button || f is ImageButton ? new[] { (View)f } : Botoes(f)).Where(b => b.IsEnabled);
+
         static void Visitar(Tela_ t, Element e)
         {
             if (!Visivel(e))
@@ -344,6 +348,9 @@ namespace Xamarin.Forms.Platform.Headless
             if (e is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
             {
                 t.Item(v, Textos(v, true));
+                // Buttons inside a tappable view take their own taps, as on a phone.
+                foreach (var b in Botoes(v))
+                    t.Item(b, b is Button bt ? bt.Text ?? NomeImagem(bt.ImageSource) : NomeImagem(((ImageButton)b).Source));
                 return;
             }
             switch (e)
@@ -391,6 +398,9 @@ namespace Xamarin.Forms.Platform.Headless
             for (int i = 0; i < celulas.Count; i++)
             {
                 var celula = celulas[i];
+                // A row shown for the first time appears, as when a phone's list renders it.
+                if (mostradas.TryAdd(celula, null))
+                    lv.SendCellAppearing(celula);
                 var texto = celula is TextCell tc ? string.Join(" | ", new[] { tc.Text, tc.Detail }.Where(s => !string.IsNullOrEmpty(s)))
                     : celula is ViewCell vc && vc.View != null ? Textos(vc.View, false) : "";
                 if (celula.IsEnabled)

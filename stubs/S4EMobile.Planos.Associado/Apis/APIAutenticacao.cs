@@ -45,6 +45,8 @@ namespace S4EMobile.Associado.Apis
 
         public async Task<List<Dependente>> recuperarDependentes()
         {
+            // A server answers after the caller's page is on screen (the members list relies on it).
+            await Task.Yield();
             var dados = ServidorPlano.Ler();
             var proprio = dados.Logado();
             if (proprio.codigoGrauParentesco != 1 && !proprio.responsavel)

@@ -7,6 +7,7 @@ namespace S4EMobile.Associado.Apis
     {
         public async Task<bool> IsResponsavel()
         {
+            await Task.Yield();
             var proprio = ServidorPlano.Ler().Logado();
             return proprio.responsavel || proprio.codigoGrauParentesco == 1;
         }

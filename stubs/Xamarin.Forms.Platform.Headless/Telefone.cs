@@ -395,10 +395,12 @@ namespace Xamarin.Forms.Platform.Headless
             if (lv.IsPullToRefreshEnabled && lv.IsEnabled)
                 t.Item(controle, "(atualizar)");
             var celulas = ((ITemplatedItemsView<Cell>)lv).TemplatedItems;
+            // A list on screen has its renderer (which takes ScrollTo); a row shown for the first time appears.
+            if (!lv.IsPlatformEnabled)
+                lv.IsPlatformEnabled = true;
             for (int i = 0; i < celulas.Count; i++)
             {
                 var celula = celulas[i];
-                // A row shown for the first time appears, as when a phone's list renders it.
                 if (mostradas.TryAdd(celula, null))
                     lv.SendCellAppearing(celula);
                 var texto = celula is TextCell tc ? string.Join(" | ", new[] { tc.Text, tc.Detail }.Where(s => !string.IsNullOrEmpty(s)))

@@ -12,6 +12,7 @@ namespace Associado.LanteTro.Host
                 S4EMobile.Associado.Apis.ServidorPlano.Arquivo = args[0];
             Telefone.Iniciar();
             new Associado.LanteTro.Forms.App();
+            Console.Out.WriteLine(Telefone.Tela());
             Telefone.Processar();
             Console.Out.WriteLine(Telefone.Tela());
             string comando;

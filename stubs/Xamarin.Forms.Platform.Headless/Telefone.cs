@@ -290,7 +290,7 @@ namespace Xamarin.Forms.Platform.Headless
             var cadeia = Cadeia(topo);
             var folha = cadeia.Last();
             if (titulo)
-                t.Linhas.Add(folha.Title ?? "");
+                t.Linhas.Add(string.IsNullOrEmpty(folha.Title) ? $"({folha.GetType().Name})" : folha.Title);
             else
                 t.Linha(folha.Title);
             if (folha.IsBusy)

@@ -39,7 +39,14 @@ namespace Associado.LanteTro.ViewModels
         public Banner SelectedItem { get => selectedItem; set { selectedItem = value; OnPropertyChanged(); } }
 
         // Sem parâmetro abre o Fale Conosco configurado; com um tipo ("10") abre só os contatos daquele tipo.
-        public ICommand AbrirFaleConosco => new Command<string>(async tipo =>
+        public ICommand AbrirFaleConosco { get; }
+
+        public InicialViewModel()
+        {
+            AbrirFaleConosco = new Command<string>(AbrirContatos);
+        }
+
+        private async void AbrirContatos(string tipo)
         {
             try
             {
@@ -50,7 +57,7 @@ namespace Associado.LanteTro.ViewModels
             {
                 await pagina.DisplayAlert("Erro", ex.Message, "OK");
             }
-        });
+        }
 
         public void ConfiguraSociais()
         {

@@ -62,7 +62,7 @@ namespace Associado.LanteTro.Tests
             Aba("RECORRENTE", true);
         }
 
-        /// <summary>Registration: brand check on leaving the number, each validation alert, then the card is saved and listed.</summary>
+        /// <summary>Registration: brand check on leaving the number (a failed check is an alert), each validation alert, then the card is saved and listed.</summary>
         [Fact]
         public void CadastroVerificaBandeiraEValida()
         {
@@ -86,7 +86,12 @@ namespace Associado.LanteTro.Tests
             Digitar("(CVV)", "123");
             Tocar("Salvar");
             Alerta("Cartão inválido.");
-            Digitar("9999 8888 7777 6666", "5105105105105100");
+            SemServidor(() =>
+            {
+                Digitar("9999 8888 7777 6666", "4111111111111111");
+                Alerta("JSON");
+            });
+            Digitar("4111 1111 1111 1111", "5105105105105100");
             Assert.DoesNotContain("Cartão inválido", Tela);
             Assert.Contains(NaPagina.OfType<Image>(), i => (i.Source as FileImageSource)?.File == "mastercard_logo");
             Tocar("Salvar");
@@ -96,7 +101,7 @@ namespace Associado.LanteTro.Tests
             Assert.Equal("5105105105105100|FULANO SILVA|0130|123|Mastercard", $"{cartao["Numero"]}|{cartao["Nome"]}|{cartao["Validade"]}|{cartao["CodigoSeguranca"]}|{cartao["Bandeira"]}");
         }
 
-        /// <summary>Recurring edit: masked fields clear on focus, name/expiry/brand are checked, then the card is replaced.</summary>
+        /// <summary>Recurring edit: masked fields clear on focus, name/expiry/brand are checked (a failed brand check is an alert), then the card is replaced.</summary>
         [Fact]
         public void EdicaoRecorrenteValidaEAltera()
         {
@@ -121,7 +126,12 @@ namespace Associado.LanteTro.Tests
             Assert.Contains("Cartão inválido", Tela);
             Tocar("Alterar");
             Alerta("Cartão inválido.", "Ok");
-            Digitar("9999 8888 7777 6666", "5105105105105100");
+            SemServidor(() =>
+            {
+                Digitar("9999 8888 7777 6666", "4111111111111111");
+                Alerta("JSON", "Ok");
+            });
+            Digitar("4111 1111 1111 1111", "5105105105105100");
             Tocar("Alterar");
             Alerta("Cartão alterado com sucesso.", "Ok");
             Assert.Contains("**** **** **** 5100\n07/31", Tela.Replace("\r", ""));

@@ -46,6 +46,15 @@ namespace Associado.LanteTro.Tests
             File.WriteAllText(arquivo, dados.ToJsonString());
         }
 
+        /// <summary>Runs <paramref name="acao"/> while the plan server fails (its data file unreadable).</summary>
+        protected void SemServidor(Action acao)
+        {
+            var dados = File.ReadAllText(arquivo);
+            File.WriteAllText(arquivo, "{");
+            acao();
+            File.WriteAllText(arquivo, dados);
+        }
+
         protected JsonNode LerDados() => JsonNode.Parse(File.ReadAllText(arquivo));
 
         protected void Iniciar()

@@ -60,7 +60,7 @@ namespace Associado.LanteTro.Pages
             }
             catch (Exception ex)
             {
-                throw new Exception(ex.Message);
+                await DisplayAlert("", ex.Message, "OK");
             }
             finally
             {

@@ -107,7 +107,7 @@ namespace Associado.LanteTro.Tests
             Assert.IsType<PagLoginLanteTro2>(((NavigationPage)Application.Current.MainPage).CurrentPage);
         }
 
-        /// <summary>Plan switch offers the member's plans; cancel or the same plan change nothing; another plan changes name and code.</summary>
+        /// <summary>Plan switch offers the member's plans; cancel, the same plan or a failed server change nothing; another plan changes name and code.</summary>
         [Fact]
         public void TrocaDePlanoMudaNomeECodigo()
         {
@@ -119,6 +119,14 @@ namespace Associado.LanteTro.Tests
             Tocar("ic_trocar_plano");
             Telefone.Executar("tap 1");
             Assert.DoesNotContain("Plano alterado", Tela);
+            Assert.Equal((1001, 101), (BaseApp.usuarioLogado.codigoUsuario, BaseApp.usuarioLogado.codigoDependente.Value));
+            SemServidor(() =>
+            {
+                Tocar("ic_trocar_plano");
+                Telefone.Executar("tap 2");
+                Assert.Contains("Erro", Tela);
+                Tocar("OK");
+            });
             Assert.Equal((1001, 101), (BaseApp.usuarioLogado.codigoUsuario, BaseApp.usuarioLogado.codigoDependente.Value));
 
             Tocar("ic_trocar_plano");

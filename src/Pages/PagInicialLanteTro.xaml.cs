@@ -256,12 +256,11 @@ namespace Associado.LanteTro.Pages
                             // picked again.
                             if (novaOpcao != null && response.codigoUsuario != novaOpcao.associadoId)
                             {
-                                // codigoUsuario is set on the shared logged-in user object before
-                                // the server call, so it stays changed even if alterarUsuario
-                                // throws.
-                                response.codigoUsuario = novaOpcao.associadoId;
-
                                 var dependente = await new APIAutenticacao().alterarUsuario(BaseApp.usuarioLogado.tokenSessao, novaOpcao.associadoId);
+
+                                // codigoUsuario is set on the shared logged-in user object only
+                                // after the server call, so a failed call leaves the plan as it was.
+                                response.codigoUsuario = novaOpcao.associadoId;
 
                                 if (dependente != null)
                                 {

@@ -174,8 +174,8 @@ namespace Associado.LanteTro.Pages
                                     return;
                                 }
 
-                                // If the sheet is cancelled or dismissed, no case matches, both
-                                // flags stay false, and the page opens as for "Proximas a mim".
+                                // If the sheet is cancelled or dismissed, no case matches and the
+                                // network page is not opened.
                                 string opcao = await DisplayActionSheet("Desejo clínica:", "Cancelar", null, "Proximas a mim", "Minha cidade/município", "Outros locais");
 
                                 bool outrasLocalidades = false;
@@ -192,6 +192,8 @@ namespace Associado.LanteTro.Pages
                                     case "Outros locais":
                                         outrasLocalidades = true;
                                         break;
+                                    default:
+                                        return;
                                 }
 
                                 await Navigation.PushAsync(new PagRedeAtendimento(outrasLocalidades, cidadeMunicipio));

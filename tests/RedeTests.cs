@@ -80,12 +80,19 @@ namespace Associado.LanteTro.Tests
             Alerta("Selecione uma cidade.");
         }
 
-        /// <summary>Clinic preference "near me" hides the place fields and searches all states by specialty; districts and city lists narrow.</summary>
+        /// <summary>Clinic preference chosen at sign-in fills the Rede tab; "near me" hides the place fields and searches all states by specialty; districts and city lists narrow.</summary>
         [Fact]
         public void PesquisaFiltraPorEspecialidadeELocal()
         {
-            Entrar();
+            Iniciar();
             BaseApp.configuracoes.aplicacao.habilitarRedeAtendimentoProxima = true;
+            Digitar("(CPF)", "11111111111");
+            Digitar("(Senha)", "senha111");
+            Tocar("Entrar");
+            Tocar("Outros locais");
+            Tocar("Rede  ");
+            Assert.Contains("Estado", Tela);
+            Tocar("Início");
             Tocar("ic_rede");
             Tocar("Próximas a mim");
             Assert.DoesNotContain("Estado", Tela);

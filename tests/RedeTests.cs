@@ -84,11 +84,7 @@ namespace Associado.LanteTro.Tests
         [Fact]
         public void PesquisaFiltraPorEspecialidadeELocal()
         {
-            Iniciar();
-            BaseApp.configuracoes.aplicacao.habilitarRedeAtendimentoProxima = true;
-            Digitar("(CPF)", "11111111111");
-            Digitar("(Senha)", "senha111");
-            Tocar("Entrar");
+            Entrar(ajustar: () => BaseApp.configuracoes.aplicacao.habilitarRedeAtendimentoProxima = true);
             Tocar("Outros locais");
             Tocar("Rede  ");
             Assert.Contains("Estado", Tela);

@@ -63,9 +63,11 @@ namespace Associado.LanteTro.Tests
             Telefone.Processar();
         }
 
-        protected void Entrar(string cpf = "11111111111", string senha = "senha111")
+        /// <summary>Starts the app, lets <paramref name="ajustar"/> change its settings, then signs in.</summary>
+        protected void Entrar(string cpf = "11111111111", string senha = "senha111", Action ajustar = null)
         {
             Iniciar();
+            ajustar?.Invoke();
             Digitar("(CPF)", cpf);
             Digitar("(Senha)", senha);
             Tocar("Entrar");

@@ -29,56 +29,53 @@ namespace Associado.LanteTro.ViewModels
         this.ExibirCaixaProcessamento();
         if (this.Acao == AcoesDependente.Carteira)
         {
-          bool isResponsavelAsync = await new APICarteira().IsResponsavel();
-          // The list is loaded only when the user is the holder (grau de parentesco 1) or the API
+          bool isResponsavel = await new APICarteira().IsResponsavel();
+          // The list is loaded only when the user is the holder (titular) or the API
           // reports them as responsible. Anyone else goes straight to their own card.
-          if (!(BaseApp.usuarioLogado.codigoGrauParentesco.Value != 1 & !isResponsavelAsync))
+          if (BaseApp.usuarioLogado.codigoGrauParentesco.Value == (int)S4EMobile.Associado.Models.GrauParentesco.Titular || isResponsavel)
           {
-            List<Dependente> listaDependentesAsync = await new APIAutenticacao().recuperarDependentes();
+            List<Dependente> listaDependentes = await new APIAutenticacao().recuperarDependentes();
             if (BaseApp.configuracoes.ConfigApp.MascaraNomeBeneficiarioAppAssociado)
-              listaDependentesAsync.ForEach((Action<Dependente>) (item =>
+              listaDependentes.ForEach((item =>
               {
                 // Both casings of each field are masked, because the same data can be bound
                 // through either property and an unmasked copy would still be shown.
-                item.nome = BaseApp.LGPDMascaraDado(item.nome, (byte) 1);
-                item.Nome = BaseApp.LGPDMascaraDado(item.Nome, (byte) 1);
+                item.nome = BaseApp.LGPDMascaraDado(item.nome, 1);
+                item.Nome = BaseApp.LGPDMascaraDado(item.Nome, 1);
               }));
             if (BaseApp.configuracoes.ConfigApp.MascaraCpfBeneficiarioAppAssociado)
-              listaDependentesAsync.ForEach((Action<Dependente>) (item => item.cpf = BaseApp.LGPDMascaraDado(item.cpf, (byte) 2)));
+              listaDependentes.ForEach((item => item.cpf = BaseApp.LGPDMascaraDado(item.cpf, 2)));
             if (BaseApp.configuracoes.ConfigApp.MascaraNomeMaeBeneficiarioAppAssociado)
-              listaDependentesAsync.ForEach((Action<Dependente>) (item =>
+              listaDependentes.ForEach((item =>
               {
-                item.NomeDaMae = BaseApp.LGPDMascaraDado(item.NomeDaMae, (byte) 1);
-                item.nomeMae = BaseApp.LGPDMascaraDado(item.nomeMae, (byte) 1);
+                item.NomeDaMae = BaseApp.LGPDMascaraDado(item.NomeDaMae, 1);
+                item.nomeMae = BaseApp.LGPDMascaraDado(item.nomeMae, 1);
               }));
             // An empty list falls back to the logged-in user's own code. This lets a holder with
             // no dependents still reach a card.
-            if (listaDependentesAsync.Count.Equals(0))
+            if (listaDependentes.Count.Equals(0))
             {
-              int num = BaseApp.usuarioLogado.codigoDependente.Value;
-              PagCarteiraVirtual page = new PagCarteiraVirtual(num, "");
+              PagCarteiraVirtual page = new PagCarteiraVirtual(BaseApp.usuarioLogado.codigoDependente.Value, "");
               // The target page is inserted under this one and then this one is popped without
               // animation. The user lands on the card, and going back skips this list.
               this.pagina.Navigation.InsertPageBefore(page, this.pagina);
               await this.pagina.Navigation.PopAsync(false);
             }
-            else if (listaDependentesAsync.Count.Equals(1))
+            else if (listaDependentes.Count.Equals(1))
             {
               // With a single entry, that dependent's id is used instead of the logged-in user's
               // code.
-              int num = listaDependentesAsync[0].id;
-              PagCarteiraVirtual page = new PagCarteiraVirtual(num, "");
+              PagCarteiraVirtual page = new PagCarteiraVirtual(listaDependentes[0].id, "");
               this.pagina.Navigation.InsertPageBefore(page, this.pagina);
               await this.pagina.Navigation.PopAsync(false);
             }
             else
-              this.Itens = new ObservableCollection<Dependente>((IEnumerable<Dependente>) listaDependentesAsync);
+              this.Itens = new ObservableCollection<Dependente>(listaDependentes);
             return;
           }
           // This path is for users who are neither holder nor responsible. They may see only their
           // own card.
-          int num1 = BaseApp.usuarioLogado.codigoDependente.Value;
-          PagCarteiraVirtual page1 = new PagCarteiraVirtual(num1, "");
+          PagCarteiraVirtual page1 = new PagCarteiraVirtual(BaseApp.usuarioLogado.codigoDependente.Value, "");
           this.pagina.Navigation.InsertPageBefore(page1, this.pagina);
           await this.pagina.Navigation.PopAsync(false);
         }
@@ -86,65 +83,63 @@ namespace Associado.LanteTro.ViewModels
         {
           // Waiting-period rules always show the list, even with zero or one entry, and no
           // responsibility check is made.
-          List<Dependente> listaDependentesAsync = await new APIAutenticacao().recuperarDependentes();
+          List<Dependente> listaDependentes = await new APIAutenticacao().recuperarDependentes();
           if (BaseApp.configuracoes.ConfigApp.MascaraNomeBeneficiarioAppAssociado)
-            listaDependentesAsync.ForEach((Action<Dependente>) (item =>
+            listaDependentes.ForEach((item =>
             {
-              item.nome = BaseApp.LGPDMascaraDado(item.nome, (byte) 1);
-              item.Nome = BaseApp.LGPDMascaraDado(item.Nome, (byte) 1);
+              item.nome = BaseApp.LGPDMascaraDado(item.nome, 1);
+              item.Nome = BaseApp.LGPDMascaraDado(item.Nome, 1);
             }));
           if (BaseApp.configuracoes.ConfigApp.MascaraCpfBeneficiarioAppAssociado)
-            listaDependentesAsync.ForEach((Action<Dependente>) (item => item.cpf = BaseApp.LGPDMascaraDado(item.cpf, (byte) 2)));
+            listaDependentes.ForEach((item => item.cpf = BaseApp.LGPDMascaraDado(item.cpf, 2)));
           if (BaseApp.configuracoes.ConfigApp.MascaraNomeMaeBeneficiarioAppAssociado)
-            listaDependentesAsync.ForEach((Action<Dependente>) (item =>
+            listaDependentes.ForEach((item =>
             {
-              item.NomeDaMae = BaseApp.LGPDMascaraDado(item.NomeDaMae, (byte) 1);
-              item.nomeMae = BaseApp.LGPDMascaraDado(item.nomeMae, (byte) 1);
+              item.NomeDaMae = BaseApp.LGPDMascaraDado(item.NomeDaMae, 1);
+              item.nomeMae = BaseApp.LGPDMascaraDado(item.nomeMae, 1);
             }));
-          this.Itens = new ObservableCollection<Dependente>((IEnumerable<Dependente>) listaDependentesAsync);
+          this.Itens = new ObservableCollection<Dependente>(listaDependentes);
         }
         else if (this.Acao == AcoesDependente.TokenAtendimento)
         {
-          bool isResponsavelAsync = await new APICarteira().IsResponsavel();
+          bool isResponsavel = await new APICarteira().IsResponsavel();
           // The responsibility rule here is the same as for the digital card.
-          if (!(BaseApp.usuarioLogado.codigoGrauParentesco.Value != 1 & !isResponsavelAsync))
+          if (BaseApp.usuarioLogado.codigoGrauParentesco.Value == (int)S4EMobile.Associado.Models.GrauParentesco.Titular || isResponsavel)
           {
-            List<Dependente> listaDependentesAsync = await new APIAutenticacao().recuperarDependentes();
+            List<Dependente> listaDependentes = await new APIAutenticacao().recuperarDependentes();
             if (BaseApp.configuracoes.ConfigApp.MascaraNomeBeneficiarioAppAssociado)
-              listaDependentesAsync.ForEach((Action<Dependente>) (item =>
+              listaDependentes.ForEach((item =>
               {
-                item.nome = BaseApp.LGPDMascaraDado(item.nome, (byte) 1);
-                item.Nome = BaseApp.LGPDMascaraDado(item.Nome, (byte) 1);
+                item.nome = BaseApp.LGPDMascaraDado(item.nome, 1);
+                item.Nome = BaseApp.LGPDMascaraDado(item.Nome, 1);
               }));
             if (BaseApp.configuracoes.ConfigApp.MascaraCpfBeneficiarioAppAssociado)
-              listaDependentesAsync.ForEach((Action<Dependente>) (item => item.cpf = BaseApp.LGPDMascaraDado(item.cpf, (byte) 2)));
+              listaDependentes.ForEach((item => item.cpf = BaseApp.LGPDMascaraDado(item.cpf, 2)));
             if (BaseApp.configuracoes.ConfigApp.MascaraNomeMaeBeneficiarioAppAssociado)
-              listaDependentesAsync.ForEach((Action<Dependente>) (item =>
+              listaDependentes.ForEach((item =>
               {
-                item.NomeDaMae = BaseApp.LGPDMascaraDado(item.NomeDaMae, (byte) 1);
-                item.nomeMae = BaseApp.LGPDMascaraDado(item.nomeMae, (byte) 1);
+                item.NomeDaMae = BaseApp.LGPDMascaraDado(item.NomeDaMae, 1);
+                item.nomeMae = BaseApp.LGPDMascaraDado(item.nomeMae, 1);
               }));
             // The empty and single-entry cases mirror the digital card branch, but open the
             // service token page instead.
-            if (listaDependentesAsync.Count.Equals(0))
+            if (listaDependentes.Count.Equals(0))
             {
-              int num = BaseApp.usuarioLogado.codigoDependente.Value;
-              PagTokenAtendimento page = new PagTokenAtendimento(num);
+              PagTokenAtendimento page = new PagTokenAtendimento(BaseApp.usuarioLogado.codigoDependente.Value);
               this.pagina.Navigation.InsertPageBefore(page, this.pagina);
               await this.pagina.Navigation.PopAsync(false);
             }
-            else if (listaDependentesAsync.Count.Equals(1))
+            else if (listaDependentes.Count.Equals(1))
             {
-              PagTokenAtendimento page = new PagTokenAtendimento(listaDependentesAsync[0].id);
+              PagTokenAtendimento page = new PagTokenAtendimento(listaDependentes[0].id);
               this.pagina.Navigation.InsertPageBefore(page, this.pagina);
               await this.pagina.Navigation.PopAsync(false);
             }
             else
-              this.Itens = new ObservableCollection<Dependente>((IEnumerable<Dependente>) listaDependentesAsync);
+              this.Itens = new ObservableCollection<Dependente>(listaDependentes);
             return;
           }
-          int num1 = BaseApp.usuarioLogado.codigoDependente.Value;
-          PagTokenAtendimento page1 = new PagTokenAtendimento(num1);
+          PagTokenAtendimento page1 = new PagTokenAtendimento(BaseApp.usuarioLogado.codigoDependente.Value);
           this.pagina.Navigation.InsertPageBefore(page1, this.pagina);
           await this.pagina.Navigation.PopAsync(false);
         }
@@ -153,31 +148,31 @@ namespace Associado.LanteTro.ViewModels
           // Coverage and "Meu Plano" list the plan's members; any other action leaves the screen without items.
           if (this.Acao != AcoesDependente.Cobertura && this.Acao != AcoesDependente.compartilhar)
             return;
-          List<Dependente> listaDependentesAsync = await new APIAutenticacao().recuperarDependentes();
+          List<Dependente> listaDependentes = await new APIAutenticacao().recuperarDependentes();
           if (BaseApp.configuracoes.ConfigApp.MascaraNomeBeneficiarioAppAssociado)
-            listaDependentesAsync.ForEach((Action<Dependente>) (item =>
+            listaDependentes.ForEach((item =>
             {
-              item.nome = BaseApp.LGPDMascaraDado(item.nome, (byte) 1);
-              item.Nome = BaseApp.LGPDMascaraDado(item.Nome, (byte) 1);
+              item.nome = BaseApp.LGPDMascaraDado(item.nome, 1);
+              item.Nome = BaseApp.LGPDMascaraDado(item.Nome, 1);
             }));
           if (BaseApp.configuracoes.ConfigApp.MascaraCpfBeneficiarioAppAssociado)
-            listaDependentesAsync.ForEach((Action<Dependente>) (item => item.cpf = BaseApp.LGPDMascaraDado(item.cpf, (byte) 2)));
+            listaDependentes.ForEach((item => item.cpf = BaseApp.LGPDMascaraDado(item.cpf, 2)));
           if (BaseApp.configuracoes.ConfigApp.MascaraNomeMaeBeneficiarioAppAssociado)
-            listaDependentesAsync.ForEach((Action<Dependente>) (item =>
+            listaDependentes.ForEach((item =>
             {
-              item.NomeDaMae = BaseApp.LGPDMascaraDado(item.NomeDaMae, (byte) 1);
-              item.nomeMae = BaseApp.LGPDMascaraDado(item.nomeMae, (byte) 1);
+              item.NomeDaMae = BaseApp.LGPDMascaraDado(item.NomeDaMae, 1);
+              item.nomeMae = BaseApp.LGPDMascaraDado(item.nomeMae, 1);
             }));
           // Coverage auto-opens only with exactly one entry. The whole masked Dependente object is
           // passed, not an id. An empty list is shown as an empty list.
-          if (this.Acao == AcoesDependente.Cobertura && listaDependentesAsync.Count.Equals(1))
+          if (this.Acao == AcoesDependente.Cobertura && listaDependentes.Count.Equals(1))
           {
-            PagCobertura page = new PagCobertura(listaDependentesAsync[0]);
+            PagCobertura page = new PagCobertura(listaDependentes[0]);
             this.pagina.Navigation.InsertPageBefore(page, this.pagina);
             await this.pagina.Navigation.PopAsync(false);
           }
           else
-            this.Itens = new ObservableCollection<Dependente>((IEnumerable<Dependente>) listaDependentesAsync);
+            this.Itens = new ObservableCollection<Dependente>(listaDependentes);
         }
       }
       catch (Exception ex)

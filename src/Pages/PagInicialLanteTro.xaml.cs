@@ -287,10 +287,10 @@ namespace Associado.LanteTro.Pages
                         }
                         else if (item.Comando == "cartao_virtual")
                         {
-                            // A kinship code of 1 sends the user to the dependents list for
+                            // A holder (titular) is sent to the dependents list for
                             // choosing a card; any other value opens the card of the current
                             // dependent.
-                            if (BaseApp.usuarioLogado.codigoGrauParentesco.Value == 1)
+                            if (BaseApp.usuarioLogado.codigoGrauParentesco.Value == (int)S4EMobile.Associado.Models.GrauParentesco.Titular)
                             {
                                 if (BaseApp.configuracoes.paginaDependentes != null)
                                 {
@@ -326,10 +326,10 @@ namespace Associado.LanteTro.Pages
                         }
                         else if (item.Comando == "financeiro")
                         {
-                            // The invoice selection menu is shown only when the kinship code is 1
+                            // The invoice selection menu is shown only when the user is the holder
                             // and the card option is enabled; otherwise the configured invoice
                             // page or the default one opens.
-                            if (BaseApp.usuarioLogado.codigoGrauParentesco == 1 && BaseApp.configuracoes.ConfigApp.ExibeCartao)
+                            if (BaseApp.usuarioLogado.codigoGrauParentesco == (int)S4EMobile.Associado.Models.GrauParentesco.Titular && BaseApp.configuracoes.ConfigApp.ExibeCartao)
                             {
                                 await Navigation.PushAsync(new PagFaturasSelecionaMenu(true));
                             }

@@ -59,7 +59,7 @@ namespace Associado.LanteTro.Pages
 
             NavigationPage pagFinanceiro;
 
-            if (BaseApp.usuarioLogado.codigoGrauParentesco == 1 && BaseApp.configuracoes.ConfigApp.ExibeCartao)
+            if (BaseApp.usuarioLogado.codigoGrauParentesco == (int)S4EMobile.Associado.Models.GrauParentesco.Titular && BaseApp.configuracoes.ConfigApp.ExibeCartao)
             {
                 pagFinanceiro = new NavigationPage(new S4EMobile.Associado.Pages.PagFaturasSelecionaMenu(true));
             }

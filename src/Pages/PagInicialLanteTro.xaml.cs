@@ -178,25 +178,25 @@ namespace Associado.LanteTro.Pages
                                 // network page is not opened.
                                 string opcao = await DisplayActionSheet("Desejo clínica:", "Cancelar", null, "Proximas a mim", "Minha cidade/município", "Outros locais");
 
-                                bool outrasLocalidades = false;
+                                bool outrosLocais = false;
                                 bool cidadeMunicipio = false;
 
                                 switch (opcao)
                                 {
                                     case "Proximas a mim":
-                                        outrasLocalidades = false;
+                                        outrosLocais = false;
                                         break;
                                     case "Minha cidade/município":
                                         cidadeMunicipio = true;
                                         break;
                                     case "Outros locais":
-                                        outrasLocalidades = true;
+                                        outrosLocais = true;
                                         break;
                                     default:
                                         return;
                                 }
 
-                                await Navigation.PushAsync(new PagRedeAtendimento(outrasLocalidades, cidadeMunicipio));
+                                await Navigation.PushAsync(new PagRedeAtendimento(outrosLocais, cidadeMunicipio));
                             }
                             else
                             {

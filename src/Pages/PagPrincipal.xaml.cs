@@ -87,8 +87,8 @@ namespace Associado.LanteTro.Pages
 
                     pagina.ModalHandler += async (object o, EventArgs args) =>
                     {
-                        bool exibirProximo = (bool)o;
-                        await pagRede.PushAsync(new PagRedeAtendimento(exibirProximo, true));
+                        bool outrosLocais = (bool)o;
+                        await pagRede.PushAsync(new PagRedeAtendimento(outrosLocais, true));
                     };
 
                     await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(pagina);
@@ -102,23 +102,23 @@ namespace Associado.LanteTro.Pages
                     string metodo = await DisplayActionSheet("Desejo clínica:", "Cancelar", null, "Proximas a mim", "Minha cidade/município", "Outros locais");
 
 
-                    bool exibirProximo = false;
+                    bool outrosLocais = false;
                     bool exibirMinhaCidade = false;
 
                     switch (metodo)
                     {
                         case "Proximas a mim":
-                            exibirProximo = false;
+                            outrosLocais = false;
                             break;
                         case "Minha cidade/município":
                             exibirMinhaCidade = true;
                             break;
                         case "Outros locais":
-                            exibirProximo = true;
+                            outrosLocais = true;
                             break;
                     }
 
-                    pagRede = new NavigationPage(new PagRedeAtendimento(exibirProximo, exibirMinhaCidade));
+                    pagRede = new NavigationPage(new PagRedeAtendimento(outrosLocais, exibirMinhaCidade));
                 }
             }
             else

@@ -15,7 +15,7 @@ namespace Associado.LanteTro.Pages {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PagRedeAtendimento : ContentPage {
 
-        public PagRedeAtendimento(bool proximoAMim, bool bairros = false, bool registrarAcesso = true) {
+        public PagRedeAtendimento(bool outrosLocais, bool bairros = false, bool registrarAcesso = true) {
             InitializeComponent();
             NavigationPage.SetBackButtonTitle(this, "");
 
@@ -25,7 +25,7 @@ namespace Associado.LanteTro.Pages {
             // The view model is built after the access log starts, and before BindingContext is
             // set, so the XAML bindings (OutrosLocais, Procurar) resolve against it; pagina lets
             // it reach this page.
-            redeAtendimento = new RedeDeAtendimentoViewModel(proximoAMim, bairros) { pagina = this };
+            redeAtendimento = new RedeDeAtendimentoViewModel(outrosLocais, bairros) { pagina = this };
             // A menu entry whose Tipo is this page type overrides the XAML title; any null along
             // the settings chain or an empty title keeps "Rede de Atendimento".
             var title = BaseApp.configuracoes?.aplicacao?.menu?.itens?.FirstOrDefault(obj => obj.Tipo == this.GetType())?.Titulo;

@@ -37,17 +37,17 @@ namespace Associado.LanteTro.Pages
             this.inicialViewModel.BuscaContatos();
             this.inicialViewModel.CarregaImagens();
 
-            int qntdRow = 3;
+            int qntdColunas = 3;
             // Menu rows are the item count divided by three, rounded up: 7 items give 2 + 1 = 3
             // rows, 6 give exactly 2, and 0 items give no rows at all.
-            int qntdGrid = (BaseApp.configuracoes.aplicacao.menu.itens.Count / qntdRow) + (BaseApp.configuracoes.aplicacao.menu.itens.Count % qntdRow != 0 ? 1 : 0);
+            int qntdLinhas = (BaseApp.configuracoes.aplicacao.menu.itens.Count / qntdColunas) + (BaseApp.configuracoes.aplicacao.menu.itens.Count % qntdColunas != 0 ? 1 : 0);
 
-            for (int i = 1; i <= qntdRow; i++)
+            for (int i = 1; i <= qntdColunas; i++)
             {
                 grdMenu.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
             }
 
-            for (int i = 1; i <= qntdGrid; i++)
+            for (int i = 1; i <= qntdLinhas; i++)
             {
                 grdMenu.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
             }
@@ -67,7 +67,7 @@ namespace Associado.LanteTro.Pages
             {
                 // Wraps to the next row after three items, keeping colCalc within 0..2 and rowCalc
                 // below the row count computed above.
-                if (colCalc == qntdRow)
+                if (colCalc == qntdColunas)
                 {
                     rowCalc = rowCalc + 1;
                     colCalc = 0;
@@ -249,35 +249,35 @@ namespace Associado.LanteTro.Pages
                             var planoSelecionado = await DisplayActionSheet("Selecione o plano:", "Cancelar", null,
                                 BaseApp.usuarioLogado.listaPlanos.OrderBy(sel => sel.planoNome).Select(sel => $"[{ sel.associadoId }] {sel.planoNome}").ToArray());
 
-                            var response = BaseApp.usuarioLogado;
+                            var usuario = BaseApp.usuarioLogado;
 
                             var novaOpcao = BaseApp.usuarioLogado.listaPlanos.FirstOrDefault(
                                 obj => $"[{obj.associadoId}] {obj.planoNome}" == planoSelecionado);
 
                             // Nothing changes when the sheet is cancelled or the current plan is
                             // picked again.
-                            if (novaOpcao != null && response.codigoUsuario != novaOpcao.associadoId)
+                            if (novaOpcao != null && usuario.codigoUsuario != novaOpcao.associadoId)
                             {
                                 var dependente = await new APIAutenticacao().alterarUsuario(BaseApp.usuarioLogado.tokenSessao, novaOpcao.associadoId);
 
                                 // codigoUsuario is set on the shared logged-in user object only
                                 // after the server call, so a failed call leaves the plan as it was.
-                                response.codigoUsuario = novaOpcao.associadoId;
+                                usuario.codigoUsuario = novaOpcao.associadoId;
 
                                 if (dependente != null)
                                 {
-                                    response.codigoDependente = dependente.id;
-                                    response.nome = dependente.nome;
+                                    usuario.codigoDependente = dependente.id;
+                                    usuario.nome = dependente.nome;
                                 }
                                 else
                                 {
                                     // When no dependent comes back the code falls to 0 and the
                                     // displayed name is kept.
-                                    response.codigoDependente = 0;
-                                    response.nome = response.nome;
+                                    usuario.codigoDependente = 0;
+                                    usuario.nome = usuario.nome;
                                 }
 
-                                BaseApp.usuarioLogado = response;
+                                BaseApp.usuarioLogado = usuario;
                                 this.inicialViewModel.Nome = BaseApp.usuarioLogado.nome;
                                 this.inicialViewModel.Codigo = BaseApp.usuarioLogado.codigoDependente.Value.ToString();
 

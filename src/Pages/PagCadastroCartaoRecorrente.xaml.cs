@@ -10,16 +10,16 @@ namespace Associado.LanteTro.Pages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PagCadastroCartaoRecorrente : ContentPage
     {
-        public CadastroCartaoRecorrenteViewModel editarCartaoUsuarioViewModel { get; set; }
+        public CadastroCartaoRecorrenteViewModel cadastroCartaoRecorrenteViewModel { get; set; }
         public PagCadastroCartaoRecorrente()
         {
             InitializeComponent();
-            editarCartaoUsuarioViewModel = new CadastroCartaoRecorrenteViewModel();
+            cadastroCartaoRecorrenteViewModel = new CadastroCartaoRecorrenteViewModel();
             NavigationPage.SetBackButtonTitle(this, string.Empty);
             maskAnoMesVencimento.Mask = "XX/XX";
-            this.BindingContext = editarCartaoUsuarioViewModel;
+            this.BindingContext = cadastroCartaoRecorrenteViewModel;
             // The view model keeps a reference back to this page.
-            editarCartaoUsuarioViewModel.pagina = this;
+            cadastroCartaoRecorrenteViewModel.pagina = this;
         }
 
         /// <summary>
@@ -30,32 +30,32 @@ namespace Associado.LanteTro.Pages
         {
             try
             {
-                editarCartaoUsuarioViewModel.ExibirCaixaProcessamento();
+                cadastroCartaoRecorrenteViewModel.ExibirCaixaProcessamento();
 
-                if (!string.IsNullOrEmpty(editarCartaoUsuarioViewModel.NumeroCartao) && editarCartaoUsuarioViewModel.NumeroCartao.Replace(" ", "").Length >= 13)
+                if (!string.IsNullOrEmpty(cadastroCartaoRecorrenteViewModel.NumeroCartao) && cadastroCartaoRecorrenteViewModel.NumeroCartao.Replace(" ", "").Length >= 13)
                 {
                     // The mask inserts spaces every four digits, so they are stripped before the
                     // lookup.
-                    BandeiraCartao bandeiraCartao = await new APIPagamentoCartao().VerificaBandeiraCartao(editarCartaoUsuarioViewModel.NumeroCartao.Replace(" ", ""));
+                    BandeiraCartao bandeiraCartao = await new APIPagamentoCartao().VerificaBandeiraCartao(cadastroCartaoRecorrenteViewModel.NumeroCartao.Replace(" ", ""));
 
                     // A null brand is shown as an invalid card: red border, no logo, warning
                     // label.
                     if (bandeiraCartao == null)
                     {
-                        editarCartaoUsuarioViewModel.NumeroBackGroundColor = Color.Red;
-                        editarCartaoUsuarioViewModel.ImagemLogo = string.Empty;
-                        editarCartaoUsuarioViewModel.NumeroInvalido = true;
+                        cadastroCartaoRecorrenteViewModel.NumeroBackGroundColor = Color.Red;
+                        cadastroCartaoRecorrenteViewModel.ImagemLogo = string.Empty;
+                        cadastroCartaoRecorrenteViewModel.NumeroInvalido = true;
                         return;
 
                     }
                     
                     // The logo image name is the brand in lower case plus "_logo".
-                    editarCartaoUsuarioViewModel.ImagemLogo = bandeiraCartao.ds_bandeira.ToLower() + "_logo";
-                    editarCartaoUsuarioViewModel.NumeroInvalido = false;
+                    cadastroCartaoRecorrenteViewModel.ImagemLogo = bandeiraCartao.ds_bandeira.ToLower() + "_logo";
+                    cadastroCartaoRecorrenteViewModel.NumeroInvalido = false;
                     return;
                 }
 
-                editarCartaoUsuarioViewModel.ImagemLogo = string.Empty;
+                cadastroCartaoRecorrenteViewModel.ImagemLogo = string.Empty;
 
             }
             catch (Exception ex)
@@ -66,14 +66,14 @@ namespace Associado.LanteTro.Pages
             {
                 // Runs on every path, including the early returns, so the processing box is always
                 // hidden.
-                editarCartaoUsuarioViewModel.OcultarCaixaProcessamento();
+                cadastroCartaoRecorrenteViewModel.OcultarCaixaProcessamento();
             }
         }
 
         private void EntryNumeroCartao_Focused(object sender, FocusEventArgs e)
         {
             // Clears the red invalid border while the user edits again.
-            editarCartaoUsuarioViewModel.NumeroBackGroundColor = Color.Transparent;
+            cadastroCartaoRecorrenteViewModel.NumeroBackGroundColor = Color.Transparent;
         }
     }
 }

@@ -340,7 +340,7 @@ namespace Associado.LanteTro.Pages {
             // Pan moves the whole window up when the keyboard opens, so focused inputs stay
             // visible without the layout being resized.
             Xamarin.Forms.PlatformConfiguration.AndroidSpecific.Application.SetWindowSoftInputModeAdjust(Application.Current, Xamarin.Forms.PlatformConfiguration.AndroidSpecific.WindowSoftInputModeAdjust.Pan);
-            BindingContext = new CartoesUsuarioViewModel { pagina = this, AddCartao = new Command(() => OnIncluiruCartao_Tapped(this, null)) };
+            BindingContext = new CartoesUsuarioViewModel { pagina = this, AddCartao = new Command(() => OnIncluirCartao_Tapped(this, null)) };
         }
 
         #region private data
@@ -398,7 +398,7 @@ namespace Associado.LanteTro.Pages {
             }
         }
 
-        async void OnIncluiruCartao_Tapped(System.Object sender, Xamarin.Forms.TappedEventArgs e)
+        async void OnIncluirCartao_Tapped(System.Object sender, Xamarin.Forms.TappedEventArgs e)
         {
             App.Helper.AnalyticsTrackEvent("PagCartaoUsuario", "Click", "Incluir novo cartão");
 

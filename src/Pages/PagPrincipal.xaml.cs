@@ -133,7 +133,7 @@ namespace Associado.LanteTro.Pages
             pagRede.TabIndex = 3;
 
 
-            NavigationPage pagMenu = new NavigationPage(new PageMenuLanteTro{  }) { IconImageSource = "ic_menu.png", Title = "Menu", TabIndex = 4 };
+            NavigationPage pagMenu = new NavigationPage(new PageMenuLanteTro()) { IconImageSource = "ic_menu.png", Title = "Menu", TabIndex = 4 };
 
             // The add order must match the TabIndex values, because OnCurrentPageChanged indexes
             // Children by those numbers.

@@ -36,21 +36,21 @@ namespace Associado.LanteTro.ViewModels
           {
             List<Dependente> listaDependentes = await new APIAutenticacao().recuperarDependentes();
             if (BaseApp.configuracoes.ConfigApp.MascaraNomeBeneficiarioAppAssociado)
-              listaDependentes.ForEach((item =>
+              listaDependentes.ForEach(item =>
               {
                 // Both casings of each field are masked, because the same data can be bound
                 // through either property and an unmasked copy would still be shown.
                 item.nome = BaseApp.LGPDMascaraDado(item.nome, 1);
                 item.Nome = BaseApp.LGPDMascaraDado(item.Nome, 1);
-              }));
+              });
             if (BaseApp.configuracoes.ConfigApp.MascaraCpfBeneficiarioAppAssociado)
-              listaDependentes.ForEach((item => item.cpf = BaseApp.LGPDMascaraDado(item.cpf, 2)));
+              listaDependentes.ForEach(item => item.cpf = BaseApp.LGPDMascaraDado(item.cpf, 2));
             if (BaseApp.configuracoes.ConfigApp.MascaraNomeMaeBeneficiarioAppAssociado)
-              listaDependentes.ForEach((item =>
+              listaDependentes.ForEach(item =>
               {
                 item.NomeDaMae = BaseApp.LGPDMascaraDado(item.NomeDaMae, 1);
                 item.nomeMae = BaseApp.LGPDMascaraDado(item.nomeMae, 1);
-              }));
+              });
             // An empty list falls back to the logged-in user's own code. This lets a holder with
             // no dependents still reach a card.
             if (listaDependentes.Count.Equals(0))
@@ -85,19 +85,19 @@ namespace Associado.LanteTro.ViewModels
           // responsibility check is made.
           List<Dependente> listaDependentes = await new APIAutenticacao().recuperarDependentes();
           if (BaseApp.configuracoes.ConfigApp.MascaraNomeBeneficiarioAppAssociado)
-            listaDependentes.ForEach((item =>
+            listaDependentes.ForEach(item =>
             {
               item.nome = BaseApp.LGPDMascaraDado(item.nome, 1);
               item.Nome = BaseApp.LGPDMascaraDado(item.Nome, 1);
-            }));
+            });
           if (BaseApp.configuracoes.ConfigApp.MascaraCpfBeneficiarioAppAssociado)
-            listaDependentes.ForEach((item => item.cpf = BaseApp.LGPDMascaraDado(item.cpf, 2)));
+            listaDependentes.ForEach(item => item.cpf = BaseApp.LGPDMascaraDado(item.cpf, 2));
           if (BaseApp.configuracoes.ConfigApp.MascaraNomeMaeBeneficiarioAppAssociado)
-            listaDependentes.ForEach((item =>
+            listaDependentes.ForEach(item =>
             {
               item.NomeDaMae = BaseApp.LGPDMascaraDado(item.NomeDaMae, 1);
               item.nomeMae = BaseApp.LGPDMascaraDado(item.nomeMae, 1);
-            }));
+            });
           this.Itens = new ObservableCollection<Dependente>(listaDependentes);
         }
         else if (this.Acao == AcoesDependente.TokenAtendimento)
@@ -108,19 +108,19 @@ namespace Associado.LanteTro.ViewModels
           {
             List<Dependente> listaDependentes = await new APIAutenticacao().recuperarDependentes();
             if (BaseApp.configuracoes.ConfigApp.MascaraNomeBeneficiarioAppAssociado)
-              listaDependentes.ForEach((item =>
+              listaDependentes.ForEach(item =>
               {
                 item.nome = BaseApp.LGPDMascaraDado(item.nome, 1);
                 item.Nome = BaseApp.LGPDMascaraDado(item.Nome, 1);
-              }));
+              });
             if (BaseApp.configuracoes.ConfigApp.MascaraCpfBeneficiarioAppAssociado)
-              listaDependentes.ForEach((item => item.cpf = BaseApp.LGPDMascaraDado(item.cpf, 2)));
+              listaDependentes.ForEach(item => item.cpf = BaseApp.LGPDMascaraDado(item.cpf, 2));
             if (BaseApp.configuracoes.ConfigApp.MascaraNomeMaeBeneficiarioAppAssociado)
-              listaDependentes.ForEach((item =>
+              listaDependentes.ForEach(item =>
               {
                 item.NomeDaMae = BaseApp.LGPDMascaraDado(item.NomeDaMae, 1);
                 item.nomeMae = BaseApp.LGPDMascaraDado(item.nomeMae, 1);
-              }));
+              });
             // The empty and single-entry cases mirror the digital card branch, but open the
             // service token page instead.
             if (listaDependentes.Count.Equals(0))
@@ -150,19 +150,19 @@ namespace Associado.LanteTro.ViewModels
             return;
           List<Dependente> listaDependentes = await new APIAutenticacao().recuperarDependentes();
           if (BaseApp.configuracoes.ConfigApp.MascaraNomeBeneficiarioAppAssociado)
-            listaDependentes.ForEach((item =>
+            listaDependentes.ForEach(item =>
             {
               item.nome = BaseApp.LGPDMascaraDado(item.nome, 1);
               item.Nome = BaseApp.LGPDMascaraDado(item.Nome, 1);
-            }));
+            });
           if (BaseApp.configuracoes.ConfigApp.MascaraCpfBeneficiarioAppAssociado)
-            listaDependentes.ForEach((item => item.cpf = BaseApp.LGPDMascaraDado(item.cpf, 2)));
+            listaDependentes.ForEach(item => item.cpf = BaseApp.LGPDMascaraDado(item.cpf, 2));
           if (BaseApp.configuracoes.ConfigApp.MascaraNomeMaeBeneficiarioAppAssociado)
-            listaDependentes.ForEach((item =>
+            listaDependentes.ForEach(item =>
             {
               item.NomeDaMae = BaseApp.LGPDMascaraDado(item.NomeDaMae, 1);
               item.nomeMae = BaseApp.LGPDMascaraDado(item.nomeMae, 1);
-            }));
+            });
           // Coverage auto-opens only with exactly one entry. The whole masked Dependente object is
           // passed, not an id. An empty list is shown as an empty list.
           if (this.Acao == AcoesDependente.Cobertura && listaDependentes.Count.Equals(1))

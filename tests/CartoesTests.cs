@@ -21,12 +21,6 @@ namespace Associado.LanteTro.Tests
             Tocar("Cartões");
         }
 
-        void Alerta(string texto, string botao = "OK")
-        {
-            Assert.Contains(texto, Tela);
-            Tocar(botao);
-        }
-
         void Excluir() => Xamarin.Forms.Platform.Headless.Telefone.Executar("tap " + Regex.Match(Tela, @"\[(\d+)\] trash\r?$", RegexOptions.Multiline).Groups[1].Value);
 
         void Aba(string texto, bool selecionada)

@@ -12,12 +12,6 @@ namespace Associado.LanteTro.Tests
             Tocar(item);
         }
 
-        void Alerta(string texto)
-        {
-            Assert.Contains(texto, Tela);
-            Tocar("Ok");
-        }
-
         /// <summary>Rede tab: state and city, results, a provider's details, its actions and lists; the access is logged.</summary>
         [Fact]
         public void BuscaMostraPrestadoresEDetalhes()
@@ -59,25 +53,25 @@ namespace Associado.LanteTro.Tests
             Entrar();
             Tocar("ic_rede");
             Tocar("Buscar");
-            Alerta("Selecione um estado.");
+            Alerta("Selecione um estado.", "Ok");
             Tocar("Cidade");
-            Alerta("Selecione um estado.");
+            Alerta("Selecione um estado.", "Ok");
             Tocar("Bairro");
-            Alerta("Selecione uma cidade.");
+            Alerta("Selecione uma cidade.", "Ok");
             Escolher("Estado", "Rio de Janeiro");
             Tocar("Buscar");
-            Alerta("Selecione uma cidade.");
+            Alerta("Selecione uma cidade.", "Ok");
             Escolher("Cidade", "Rio de Janeiro");
             Escolher("Bairro", "Tijuca");
             Escolher("Especialidade", "Odontopediatria");
             Tocar("Buscar");
-            Alerta("Nenhum prestador encontrado.");
+            Alerta("Nenhum prestador encontrado.", "Ok");
             Escolher("Estado", "São Paulo");
             Assert.Contains("Estado (Obrigatório) | SP", Tela);
             Assert.DoesNotContain("Rio de Janeiro", Tela);
             Assert.DoesNotContain("Tijuca", Tela);
             Tocar("Bairro");
-            Alerta("Selecione uma cidade.");
+            Alerta("Selecione uma cidade.", "Ok");
         }
 
         /// <summary>Clinic preference chosen at sign-in fills the Rede tab; "near me" hides the place fields and searches all states by specialty; districts and city lists narrow.</summary>

@@ -86,6 +86,13 @@ namespace Associado.LanteTro.Tests
 
         protected void Tocar(string texto) => Telefone.Executar($"tap {Numero(texto)}");
 
+        /// <summary>Checks that the alert shows <paramref name="texto"/> and answers it with <paramref name="botao"/>.</summary>
+        protected void Alerta(string texto, string botao = "OK")
+        {
+            Assert.Contains(texto, Tela);
+            Tocar(botao);
+        }
+
         protected void Digitar(string campo, string texto) => Telefone.Executar($"type {Numero(campo)} {texto}");
 
         protected void Voltar() => Telefone.Executar("back");
